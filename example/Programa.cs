@@ -51,7 +51,7 @@ namespace example
             System.Console.WriteLine(resposta);
         }
 
-        private static T Le<T>(string arquivo)
+        public static T Le<T>(string arquivo)
         {
             using (System.IO.StreamReader leitor = new System.IO.StreamReader(arquivo))
             {
@@ -59,7 +59,7 @@ namespace example
             }
         }
 
-        private static string Escreve(object objeto)
+        public static string Escreve(object objeto)
         {
             System.IO.StringWriter escritor = new System.IO.StringWriter();
             new System.Xml.Serialization.XmlSerializer(objeto.GetType()).Serialize(escritor, objeto);

@@ -23,7 +23,7 @@ namespace tests
             bool retornaItemListaServico = false;
             string itemListaInformado = "";
             nfse_tecnos_rtc.EnviarLoteRpsSincronoEnvio lote = plugin.ConverteEnviarLoteRpsEnvio_rtc(Amostras.Le<nfsetipos.BeltaroEnviarLoteRpsEnvio>("EnviarLoteRps.xml"), ref retornaItemListaServico, ref itemListaInformado);
-            string xml = Amostras.Escreve(lote);
+            string xml = example.Programa.Escreve(lote);
 
             Assert.False(retornaItemListaServico);
             Assert.Contains("<LoteRps Id=\"1" + System.DateTime.Now.Year + "112223330001810000000000000057\" versao=\"20.01\">", xml);
@@ -74,7 +74,7 @@ namespace tests
             nfse_tecnos.CancelarNfseEnvio convertido = plugin.ConverteCancelarNfseEnvio(envio);
             Assert.Equal("123", convertido.Pedido.InfPedidoCancelamento.IdentificacaoNfse.Numero);
             Assert.Equal(nfse_tecnos.ItemChoiceType.Cnpj, convertido.Pedido.InfPedidoCancelamento.IdentificacaoNfse.CpfCnpj.ItemElementName);
-            Assert.Contains("<CodigoCancelamento>1</CodigoCancelamento>", Amostras.Escreve(convertido));
+            Assert.Contains("<CodigoCancelamento>1</CodigoCancelamento>", example.Programa.Escreve(convertido));
 
             // This provider's NumeroNotaPrefeitura is S in integrador.xml.
             envio.CancelarNfseEnvio.Pedido.InfPedidoCancelamento.IdentificacaoNfse.CpfCnpj.Item = "44555666000199";
