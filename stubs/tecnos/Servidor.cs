@@ -96,10 +96,12 @@ namespace tecnos
         private static string ConsultaFaixa(System.Xml.XmlDocument pedido)
         {
             string encontradas = "";
+            long inicial = long.Parse(Texto(pedido, "NumeroNfseInicial"));
+            long final = long.Parse(Texto(pedido, "NumeroNfseFinal"));
             foreach (System.Xml.XmlNode nota in NotasDoPrestador(pedido))
             {
                 long numero = long.Parse(Texto(nota, "Numero"));
-                if (numero >= long.Parse(Texto(pedido, "NumeroNfseInicial")) && numero <= long.Parse(Texto(pedido, "NumeroNfseFinal")))
+                if (numero >= inicial && numero <= final)
                     encontradas = encontradas + nota.OuterXml;
             }
             if (encontradas == "")
@@ -110,9 +112,10 @@ namespace tecnos
         private static System.Collections.Generic.List<System.Xml.XmlNode> NotasDoPrestador(System.Xml.XmlDocument pedido)
         {
             System.Collections.Generic.List<System.Xml.XmlNode> lista = new System.Collections.Generic.List<System.Xml.XmlNode>();
+            string cnpj = Texto(pedido, "CpfCnpj");
             foreach (System.Xml.XmlElement lote in notas.DocumentElement.ChildNodes)
             {
-                if (lote.GetAttribute("Cnpj") == Texto(pedido, "CpfCnpj"))
+                if (lote.GetAttribute("Cnpj") == cnpj)
                     lista.AddRange(System.Linq.Enumerable.Cast<System.Xml.XmlNode>(lote.ChildNodes));
             }
             return lista;
