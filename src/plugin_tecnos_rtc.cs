@@ -1304,13 +1304,13 @@ namespace plugins
 
         /// <summary>
         /// Matches Numero, Serie and Tipo exactly, with Serie case-sensitive, and matches the field
-        /// name case-insensitively. Returns the first match, or "" when nothing is found.
-        /// ComplementoRps must not be null.
+        /// name case-insensitively. Returns the first match, or "" when nothing is found or the
+        /// lot has no ComplementoRps.
         /// </summary>
         public static string BuscaCampoComplementoRps(nfsetipos.BeltaroEnviarLoteRpsEnvio envio, string campo, string numeroRps, string serieRps, sbyte tipo)
         {
             string valorCampo = "";
-            for (int contador = 0; contador < envio.ComplementoRps.Length; contador++)
+            for (int contador = 0; envio.ComplementoRps != null && contador < envio.ComplementoRps.Length; contador++)
             {
 
                 if (envio.ComplementoRps[contador].IdentificacaoRps.Numero.Equals(numeroRps)

@@ -40,6 +40,12 @@ namespace tests
             Assert.Contains("<Cep>95760000</Cep>", xml);
             Assert.Contains("<CodigoNBS>115022000</CodigoNBS>", xml);
             Assert.Contains("<RazaoSocial>EMPRESA EXEMPLO LTDA</RazaoSocial>", xml);
+
+            // RPS complements are optional: without them the lot still converts, with no CodigoNBS.
+            nfsetipos.BeltaroEnviarLoteRpsEnvio semComplementos = Amostras.Le<nfsetipos.BeltaroEnviarLoteRpsEnvio>("EnviarLoteRps.xml");
+            semComplementos.ComplementoRps = null;
+            xml = example.Programa.Escreve(plugin.ConverteEnviarLoteRpsEnvio_rtc(semComplementos, ref retornaItemListaServico, ref itemListaInformado));
+            Assert.DoesNotContain("<CodigoNBS>", xml);
         }
 
         [Fact]
