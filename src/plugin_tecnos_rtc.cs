@@ -549,8 +549,8 @@ namespace plugins
                 System.Xml.XmlNodeList element = null;
                 documentResp.LoadXml(respostaStr);
                 // Success here is any CompNfse element. The reply below takes the first Numero as
-                // the NFS-e number and the second as the RPS number, so the answer must hold both,
-                // in that order; otherwise the catch answers E99.
+                // the NFS-e number and the Numero of the first IdentificacaoRps as the RPS number,
+                // so the answer must hold both; otherwise the catch answers E99.
                 element = documentResp.GetElementsByTagName("CompNfse", "*");
 
                 if (element != null && element.Count > 0) //sucesso (nota emitida)
@@ -566,7 +566,7 @@ namespace plugins
                                + "<DataEmissao>" + FormataData(documentResp.GetElementsByTagName("DataEmissao")[0].InnerText) + "</DataEmissao>"
                                + "<DeclaracaoPrestacaoServico><InfDeclaracaoPrestacaoServico>"
                                + "<Rps><IdentificacaoRps>"
-                               + "<Numero>" + documentResp.GetElementsByTagName("Numero")[1].InnerText + "</Numero>"
+                               + "<Numero>" + documentResp.GetElementsByTagName("IdentificacaoRps")[0]["Numero"].InnerText + "</Numero>"
                                + "<Serie>UNICA</Serie>"
                                + "<Tipo>1</Tipo>"
                                + "</IdentificacaoRps>"
