@@ -354,9 +354,9 @@ namespace plugins
                 documentResp.XmlResolver = null;
                 System.Xml.XmlNodeList element = null;
                 documentResp.LoadXml(respostaStr);
-                // Any Numero element in any namespace counts as success. MensagemRetorno carries
-                // Codigo, Mensagem and Correcao, so an error-only answer has no Numero.
-                element = documentResp.GetElementsByTagName("Numero", "*");
+                // Any CompNfse element in any namespace counts as success. An error-only answer
+                // has none, even where its messages carry an IdentificacaoRps with a Numero.
+                element = documentResp.GetElementsByTagName("CompNfse", "*");
 
                 if (element != null && element.Count > 0) //sucesso (nota emitida)
                 {
@@ -371,13 +371,14 @@ namespace plugins
                     respostaStr = "";
                     foreach (System.Xml.XmlNode node in elementError)
                     {
-                        // Children are read by position, so each MensagemRetorno must hold at
-                        // least three elements in the order Codigo, Mensagem, Correcao. With
-                        // fewer, Item returns null and the catch below answers with E99.
+                        // Children are read by name: a lot message (ListaMensagemRetornoLote)
+                        // starts with IdentificacaoRps and has no Correcao. Without Codigo or
+                        // Mensagem the catch below answers with E99.
+                        System.Xml.XmlNode correcao = node["Correcao", node.NamespaceURI];
                         respostaStr = respostaStr + "<MensagemRetorno>"
-                                    + "<Codigo>" + node.ChildNodes.Item(0).InnerText + "</Codigo>"
-                                    + "<Mensagem>" + node.ChildNodes.Item(1).InnerText + "</Mensagem>"
-                                    + "<Correcao>" + node.ChildNodes.Item(2).InnerText + "</Correcao>"
+                                    + "<Codigo>" + node["Codigo", node.NamespaceURI].InnerText + "</Codigo>"
+                                    + "<Mensagem>" + node["Mensagem", node.NamespaceURI].InnerText + "</Mensagem>"
+                                    + "<Correcao>" + (correcao == null ? "Correção não retornada pela prefitura" : correcao.InnerText) + "</Correcao>"
                                     + "</MensagemRetorno>";
                     }
                     resposta = "<ConsultarLoteRpsResposta xmlns=\"" + NAMESPACE + "\">"

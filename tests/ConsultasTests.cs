@@ -29,6 +29,11 @@ namespace tests
             envio.ConsultarLoteRpsEnvio.Protocolo = "999";
             plugin.BeltaroConsultarLoteRps(envio, "http://localhost", null, ref resposta);
             Assert.Contains("<Situacao>3</Situacao><ListaMensagemRetorno><MensagemRetorno><Codigo>E10</Codigo><Mensagem>Lote não encontrado para o protocolo informado.</Mensagem>", resposta);
+
+            // A rejected lot: each message carries the RPS identification, which holds a Numero.
+            envio.ConsultarLoteRpsEnvio.Protocolo = "1000125";
+            plugin.BeltaroConsultarLoteRps(envio, "http://localhost", null, ref resposta);
+            Assert.Contains("<Situacao>3</Situacao><ListaMensagemRetorno><MensagemRetorno><Codigo>E160</Codigo><Mensagem>CPF do tomador inválido.</Mensagem>", resposta);
         }
 
         [Fact]

@@ -76,8 +76,11 @@ namespace tecnos
         {
             foreach (System.Xml.XmlElement lote in notas.DocumentElement.ChildNodes)
             {
-                if (lote.GetAttribute("Protocolo") == Texto(pedido, "Protocolo") && lote.GetAttribute("Cnpj") == Texto(pedido, "CpfCnpj"))
-                    return "<ConsultarLoteRpsResposta xmlns=\"" + NAMESPACE + "\"><Situacao>4</Situacao><ListaNfse>" + lote.InnerXml + "</ListaNfse></ConsultarLoteRpsResposta>";
+                if (lote.GetAttribute("Protocolo") != Texto(pedido, "Protocolo") || lote.GetAttribute("Cnpj") != Texto(pedido, "CpfCnpj"))
+                    continue;
+                if (lote.FirstChild.Name == "MensagemRetorno")
+                    return "<ConsultarLoteRpsResposta xmlns=\"" + NAMESPACE + "\"><Situacao>3</Situacao><ListaMensagemRetornoLote>" + lote.InnerXml + "</ListaMensagemRetornoLote></ConsultarLoteRpsResposta>";
+                return "<ConsultarLoteRpsResposta xmlns=\"" + NAMESPACE + "\"><Situacao>4</Situacao><ListaNfse>" + lote.InnerXml + "</ListaNfse></ConsultarLoteRpsResposta>";
             }
             return Erro("ConsultarLoteRpsResposta", "Lote não encontrado para o protocolo informado.");
         }
@@ -116,7 +119,7 @@ namespace tecnos
             foreach (System.Xml.XmlElement lote in notas.DocumentElement.ChildNodes)
             {
                 if (lote.GetAttribute("Cnpj") == cnpj)
-                    lista.AddRange(System.Linq.Enumerable.Cast<System.Xml.XmlNode>(lote.ChildNodes));
+                    lista.AddRange(System.Linq.Enumerable.Cast<System.Xml.XmlNode>(lote.SelectNodes("CompNfse")));
             }
             return lista;
         }
