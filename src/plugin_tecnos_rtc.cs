@@ -376,9 +376,9 @@ namespace plugins
                         // Mensagem the catch below answers with E99.
                         System.Xml.XmlNode correcao = node["Correcao", node.NamespaceURI];
                         respostaStr = respostaStr + "<MensagemRetorno>"
-                                    + "<Codigo>" + node["Codigo", node.NamespaceURI].InnerText + "</Codigo>"
-                                    + "<Mensagem>" + node["Mensagem", node.NamespaceURI].InnerText + "</Mensagem>"
-                                    + "<Correcao>" + (correcao == null ? "Correção não retornada pela prefitura" : correcao.InnerText) + "</Correcao>"
+                                    + "<Codigo>" + System.Security.SecurityElement.Escape(node["Codigo", node.NamespaceURI].InnerText) + "</Codigo>"
+                                    + "<Mensagem>" + System.Security.SecurityElement.Escape(node["Mensagem", node.NamespaceURI].InnerText) + "</Mensagem>"
+                                    + "<Correcao>" + (correcao == null ? "Correção não retornada pela prefitura" : System.Security.SecurityElement.Escape(correcao.InnerText)) + "</Correcao>"
                                     + "</MensagemRetorno>";
                     }
                     resposta = "<ConsultarLoteRpsResposta xmlns=\"" + NAMESPACE + "\">"
@@ -476,9 +476,9 @@ namespace plugins
                     foreach (System.Xml.XmlNode node in elementError)
                     {
                         respostaStr = respostaStr + "<MensagemRetorno>"
-                                    + "<Codigo>" + node.ChildNodes.Item(0).InnerText + "</Codigo>"
-                                    + "<Mensagem>" + node.ChildNodes.Item(1).InnerText + "</Mensagem>"
-                                    + "<Correcao>" + node.ChildNodes.Item(2).InnerText + "</Correcao>"
+                                    + "<Codigo>" + System.Security.SecurityElement.Escape(node.ChildNodes.Item(0).InnerText) + "</Codigo>"
+                                    + "<Mensagem>" + System.Security.SecurityElement.Escape(node.ChildNodes.Item(1).InnerText) + "</Mensagem>"
+                                    + "<Correcao>" + System.Security.SecurityElement.Escape(node.ChildNodes.Item(2).InnerText) + "</Correcao>"
                                     + "</MensagemRetorno>";
                     }
                     resposta = "<ConsultarNfseRpsResposta xmlns=\"" + NAMESPACE + "\">"
@@ -584,9 +584,9 @@ namespace plugins
                     foreach (System.Xml.XmlNode node in elementError)
                     {
                         respostaStr = respostaStr + "<MensagemRetorno>"
-                                    + "<Codigo>" + node.ChildNodes.Item(0).InnerText + "</Codigo>"
-                                    + "<Mensagem>" + node.ChildNodes.Item(1).InnerText + "</Mensagem>"
-                                    + "<Correcao>" + node.ChildNodes.Item(2).InnerText + "</Correcao>"
+                                    + "<Codigo>" + System.Security.SecurityElement.Escape(node.ChildNodes.Item(0).InnerText) + "</Codigo>"
+                                    + "<Mensagem>" + System.Security.SecurityElement.Escape(node.ChildNodes.Item(1).InnerText) + "</Mensagem>"
+                                    + "<Correcao>" + System.Security.SecurityElement.Escape(node.ChildNodes.Item(2).InnerText) + "</Correcao>"
                                     + "</MensagemRetorno>";
                     }
                     resposta = "<ConsultarNfseFaixaResposta xmlns=\"" + NAMESPACE + "\">"
