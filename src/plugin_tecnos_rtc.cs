@@ -776,8 +776,7 @@ namespace plugins
                         if (oinfPedido.IdentificacaoNfse.CpfCnpj != null)
                         {
                             dinfPedido.IdentificacaoNfse.CpfCnpj = new nfsetipos.tcCpfCnpj();
-                            // The type is always set to CPF, whatever the number holds.
-                            dinfPedido.IdentificacaoNfse.CpfCnpj.ItemElementName = nfsetipos.ItemChoiceType.CPF;
+                            dinfPedido.IdentificacaoNfse.CpfCnpj.ItemElementName = oinfPedido.IdentificacaoNfse.CpfCnpj.ItemElementName == nfse_tecnos.ItemChoiceType.Cpf ? nfsetipos.ItemChoiceType.CPF : nfsetipos.ItemChoiceType.CNPJ;
                             dinfPedido.IdentificacaoNfse.CpfCnpj.Item = oinfPedido.IdentificacaoNfse.CpfCnpj.Item;
                         }
                         dinfPedido.IdentificacaoNfse.InscricaoMunicipal = oinfPedido.IdentificacaoNfse.InscricaoMunicipal;
@@ -944,8 +943,7 @@ namespace plugins
             {
                 infdest.Prestador = new nfsetipos.tcIdentificacaoPrestador();
                 infdest.Prestador.CpfCnpj = new nfsetipos.tcCpfCnpj();
-                // The provider type is always CPF.
-                infdest.Prestador.CpfCnpj.ItemElementName = nfsetipos.ItemChoiceType.CPF;
+                infdest.Prestador.CpfCnpj.ItemElementName = infOrig.Prestador.CpfCnpj.ItemElementName == nfse_tecnos.ItemChoiceType.Cpf ? nfsetipos.ItemChoiceType.CPF : nfsetipos.ItemChoiceType.CNPJ;
                 infdest.Prestador.CpfCnpj.Item = infOrig.Prestador.CpfCnpj.Item;
                 infdest.Prestador.InscricaoMunicipal = infOrig.Prestador.InscricaoMunicipal;
             }
