@@ -1142,19 +1142,16 @@ namespace plugins
             {
                 for (var i = 0; i < envio.ComplementoServicos.Length; i++)
                 {
-                    nfsetipos.tcComplementoServico cmpm = envio.ComplementoServicos[i];
-                    nfsetipos.tcDadosServico dados = cmpm.Servico;
-                    nfsetipos.tcIBSCBSServico ibs = dados.IBSCBS;
-                    nfsetipos.tcGIBSCBSServico setipos = ibs.gIBSCBS;
+                    nfsetipos.tcGIBSCBSServico gIBSCBS = envio.ComplementoServicos[i].Servico.IBSCBS.gIBSCBS;
 
-                    if (setipos != null && setipos.gIBSUF != null && campo.Equals("pIBSUF"))
-                        percentual = setipos.gIBSUF.pIBSUF ?? 0.00m;
+                    if (gIBSCBS != null && gIBSCBS.gIBSUF != null && campo.Equals("pIBSUF"))
+                        percentual = gIBSCBS.gIBSUF.pIBSUF ?? 0.00m;
 
-                    if (setipos != null && setipos.gIBSMun != null && campo.Equals("pIBSMun"))
-                        percentual = setipos.gIBSMun.pIBSMun ?? 0.00m;
+                    if (gIBSCBS != null && gIBSCBS.gIBSMun != null && campo.Equals("pIBSMun"))
+                        percentual = gIBSCBS.gIBSMun.pIBSMun ?? 0.00m;
 
-                    if (setipos != null && setipos.gCBS != null && campo.Equals("pCBS"))
-                        percentual = setipos.gCBS.pCBS ?? 0.00m;
+                    if (gIBSCBS != null && gIBSCBS.gCBS != null && campo.Equals("pCBS"))
+                        percentual = gIBSCBS.gCBS.pCBS ?? 0.00m;
 
                 }
             }
