@@ -759,8 +759,8 @@ namespace plugins
                 ret.NfseCancelamento[0] = new nfsetipos.tcCancelamentoNfse();
                 ret.NfseCancelamento[0].versao = "2.00";
                 nfsetipos.tcConfirmacaoCancelamento dconfirmacao = new nfsetipos.tcConfirmacaoCancelamento();
-                nfse_tecnos.tcCancelamentoNfse dcancelamento = res.NfseCancelamento;
-                nfse_tecnos.tcConfirmacaoCancelamento oconfirmacao = dcancelamento.Confirmacao;
+                nfse_tecnos.tcCancelamentoNfse ocancelamento = res.NfseCancelamento;
+                nfse_tecnos.tcConfirmacaoCancelamento oconfirmacao = ocancelamento.Confirmacao;
                 if (oconfirmacao.Pedido != null && oconfirmacao.Pedido.InfPedidoCancelamento != null)
                 {
                     dconfirmacao.Pedido = new nfsetipos.tcPedidoCancelamento();
