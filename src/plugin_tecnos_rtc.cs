@@ -65,7 +65,7 @@ namespace plugins
             nfse_tecnos_rtc.EnviarLoteRpsSincronoEnvioLoteRpsListaRpsRpsTcDeclaracaoPrestacaoServico tcDeclaracaoPrestacaoServicoDest = new nfse_tecnos_rtc.EnviarLoteRpsSincronoEnvioLoteRpsListaRpsRpsTcDeclaracaoPrestacaoServico();
             nfse_tecnos_rtc.EnviarLoteRpsSincronoEnvioLoteRpsListaRpsRpsTcDeclaracaoPrestacaoServicoInfDeclaracaoPrestacaoServico infDeclaracaoPrestacaoServicoDest = new nfse_tecnos_rtc.EnviarLoteRpsSincronoEnvioLoteRpsListaRpsRpsTcDeclaracaoPrestacaoServicoInfDeclaracaoPrestacaoServico();
             nfse_tecnos_rtc.EnviarLoteRpsSincronoEnvioLoteRpsListaRpsRpsTcDeclaracaoPrestacaoServicoInfDeclaracaoPrestacaoServicoRps rpsDeclDest = new nfse_tecnos_rtc.EnviarLoteRpsSincronoEnvioLoteRpsListaRpsRpsTcDeclaracaoPrestacaoServicoInfDeclaracaoPrestacaoServicoRps();
-            nfse_tecnos_rtc.EnviarLoteRpsSincronoEnvioLoteRpsListaRpsRpsTcDeclaracaoPrestacaoServicoInfDeclaracaoPrestacaoServicoRpsIdentificacaoRps tipoRpsDest = new nfse_tecnos_rtc.EnviarLoteRpsSincronoEnvioLoteRpsListaRpsRpsTcDeclaracaoPrestacaoServicoInfDeclaracaoPrestacaoServicoRpsIdentificacaoRps();
+            nfse_tecnos_rtc.EnviarLoteRpsSincronoEnvioLoteRpsListaRpsRpsTcDeclaracaoPrestacaoServicoInfDeclaracaoPrestacaoServicoRpsIdentificacaoRps identificacaoRpsDest = new nfse_tecnos_rtc.EnviarLoteRpsSincronoEnvioLoteRpsListaRpsRpsTcDeclaracaoPrestacaoServicoInfDeclaracaoPrestacaoServicoRpsIdentificacaoRps();
             nfse_tecnos_rtc.EnviarLoteRpsSincronoEnvioLoteRpsListaRpsRpsTcDeclaracaoPrestacaoServicoInfDeclaracaoPrestacaoServicoServico servicoDest = new nfse_tecnos_rtc.EnviarLoteRpsSincronoEnvioLoteRpsListaRpsRpsTcDeclaracaoPrestacaoServicoInfDeclaracaoPrestacaoServicoServico();
             nfse_tecnos_rtc.EnviarLoteRpsSincronoEnvioLoteRpsListaRpsRpsTcDeclaracaoPrestacaoServicoInfDeclaracaoPrestacaoServicoServicoTcDadosServico tcDadosServicoDest = new nfse_tecnos_rtc.EnviarLoteRpsSincronoEnvioLoteRpsListaRpsRpsTcDeclaracaoPrestacaoServicoInfDeclaracaoPrestacaoServicoServicoTcDadosServico();
             nfse_tecnos_rtc.EnviarLoteRpsSincronoEnvioLoteRpsListaRpsRpsTcDeclaracaoPrestacaoServicoInfDeclaracaoPrestacaoServicoServicoTcDadosServicoValores valoresDest = new nfse_tecnos_rtc.EnviarLoteRpsSincronoEnvioLoteRpsListaRpsRpsTcDeclaracaoPrestacaoServicoInfDeclaracaoPrestacaoServicoServicoTcDadosServicoValores();
@@ -110,12 +110,12 @@ namespace plugins
 
             //Lista de Rps
             infDeclaracaoPrestacaoServicoDest.Id = idRps;
-            tipoRpsDest.Numero = ConverteUshort(infDeclaracaoPrestacaoServiceOrig.Rps.IdentificacaoRps.Numero);
+            identificacaoRpsDest.Numero = ConverteUshort(infDeclaracaoPrestacaoServiceOrig.Rps.IdentificacaoRps.Numero);
             // The series is always "UNICA", whatever the input. The queries and the range reply
             // use the same value, so they match.
-            tipoRpsDest.Serie = "UNICA";
-            tipoRpsDest.Tipo = Convert.ToByte(infDeclaracaoPrestacaoServiceOrig.Rps.IdentificacaoRps.Tipo);
-            rpsDeclDest.IdentificacaoRps = tipoRpsDest;
+            identificacaoRpsDest.Serie = "UNICA";
+            identificacaoRpsDest.Tipo = Convert.ToByte(infDeclaracaoPrestacaoServiceOrig.Rps.IdentificacaoRps.Tipo);
+            rpsDeclDest.IdentificacaoRps = identificacaoRpsDest;
             rpsDeclDest.Status = Convert.ToByte(infDeclaracaoPrestacaoServiceOrig.Rps.Status);
             rpsDeclDest.DataEmissao = infDeclaracaoPrestacaoServiceOrig.Rps.DataEmissao;
             // RpsSubstituido is always written, with empty number and series and Tipo 1.
