@@ -74,9 +74,11 @@ namespace tecnos
 
         private static string ConsultaLote(System.Xml.XmlDocument pedido)
         {
+            string protocolo = Texto(pedido, "Protocolo");
+            string cnpj = Texto(pedido, "CpfCnpj");
             foreach (System.Xml.XmlElement lote in notas.DocumentElement.ChildNodes)
             {
-                if (lote.GetAttribute("Protocolo") != Texto(pedido, "Protocolo") || lote.GetAttribute("Cnpj") != Texto(pedido, "CpfCnpj"))
+                if (lote.GetAttribute("Protocolo") != protocolo || lote.GetAttribute("Cnpj") != cnpj)
                     continue;
                 if (lote.FirstChild.Name == "MensagemRetorno")
                     return "<ConsultarLoteRpsResposta xmlns=\"" + NAMESPACE + "\"><Situacao>3</Situacao><ListaMensagemRetornoLote>" + lote.InnerXml + "</ListaMensagemRetornoLote></ConsultarLoteRpsResposta>";
